@@ -1,0 +1,1021 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using System.Configuration;
+using FluentFTP;
+using System.Diagnostics;
+using System.Net.NetworkInformation;
+using System.ServiceProcess;
+using System.Runtime.InteropServices;
+
+namespace NetBackOfficeUpdate
+{
+    public partial class NetUpdate : Form
+    {
+        string InstalationFolder;
+        List<string> paths;
+        List<string> dpaths;
+        string appservice;
+        string app;
+        string host;
+        string User;
+        string pwd;
+        string hostins;
+        string Userins;
+        string pwdins;
+        string folders;
+        string folders1;
+
+        string installdir;
+        string foldercopy;
+
+        string migpath;
+
+        bool tomcat;
+        bool foldercreated;
+
+        List<FtpListItem> list;
+        List<FtpListItem> list1;
+
+        public NetUpdate()
+        {
+            InitializeComponent();
+            paths = new List<string>();
+            dpaths = new List<string>();
+            tomcat = true;
+            foldercreated = false;
+            NetUpdate.AddUpdateAppSettings("folder", this.InstalationFolder);
+            this.progressBar1.Visible = true;
+            this.progressBar2.Visible = true;
+            ToolTip tooltip = new ToolTip() { ShowAlways = true };
+            tooltip.SetToolTip(progressBar1, "Dwonloading Files");
+            tooltip.SetToolTip(progressBar2, "Updation In Progress");
+            tooltip.SetToolTip(button2, "Change Installation Folder");
+            tooltip.SetToolTip(button1, "Click To NetBackOffice Update");
+            app = "JAVA";
+            
+        }
+        private void getint()
+        {
+            InstalationFolder = ConfigurationManager.AppSettings["folder"].ToString();
+            host = "ftp://updates.example";
+            User = "<ftp-user>";
+            pwd = "<ftp-password>";
+
+            hostins = "ftp://updates.example";
+            Userins = "<ftp-install-user>";
+            pwdins = "<ftp-install-password>";
+
+            folders1 = "WEB-INF,capexweb,commexonline,dgcx,dponline,fxfutures,images,spot,DST";
+
+            folders = "WEB-INF,capexweb,commexonline,dgcx,dponline,fxfutures,images,spot,work";
+
+            foldercopy = "CHEQUE,CHEQUE_CDSL,CHEQUE_COMMEX,CHEQUE_DGCX,CHEQUE_FX,CHEQUE_NSDL,DIGITAL,DIGITAL_COM,DIGITAL_DGCX,DIGITAL_FX,DOWNLOAD,MESSAGE,MODIFICATION_IMAGES,SIGNATURE,SIGNATURE_CDSL,SLIP_CDSL,SLIP_NSDL,SUPPORT,UPDATES,UPLOAD";
+            foreach (var z in DriveInfo.GetDrives())
+            {
+                if (z.IsReady)
+                {
+                    try
+                    {
+                        string[] hin = Directory.GetDirectories(z.Name, @"tomcat/webapps/capexweb", SearchOption.TopDirectoryOnly);
+                        capexlistbox.Items.AddRange(hin);
+                    }
+                    catch (Exception ex)
+                    {
+                    }
+                }
+            }
+            if(capexlistbox.Items.Count == 0)
+            {
+                foreach (var z in DriveInfo.GetDrives())
+                {
+                    if (z.IsReady)
+                    {
+                            capexlistbox.Items.AddRange(DriveInfo.GetDrives().Where(x => x.DriveType == DriveType.Fixed).Select(x => x.Name).Distinct().ToArray());
+                    }
+            }
+            }
+            if (this.InstalationFolder == string.Empty)
+            {
+                capexlistbox.Visible = false;
+            }
+            closeservice();
+                    }
+        private void CapexwebAutoupdate_Load(object sender, EventArgs e)
+        {
+            this.chkjarfiles.Checked = false;
+            this.chknewinstall.Checked = true;
+            this.comboBox1.DataSource = DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Fixed).ToList();
+            this.comboBox1.DisplayMember = "Name";
+            this.comboBox2.DataSource = DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Fixed).ToList();
+            this.comboBox2.DisplayMember = "Name";
+            NetUpdate.AddAppSettings("Target", "");
+            NetUpdate.AddAppSettings("Source", "");
+            this.InstalationFolder = ConfigurationManager.AppSettings["Target"];
+            label2.Text = this.InstalationFolder;
+            this.migpath = ConfigurationManager.AppSettings["Source"];
+            label4.Text = this.migpath;
+            if (this.InstalationFolder == string.Empty)
+            {
+                this.InstalationFolder = comboBox1.Text + "tomcat\\webapps\\capexweb";
+                label2.Text = this.InstalationFolder;
+            }
+            if (this.migpath == string.Empty)
+            {
+                this.migpath = comboBox2.Text + "capexweb";
+                label4.Text = this.migpath;
+            }
+            comboBox1.Text = Path.GetPathRoot(this.InstalationFolder).ToUpper();
+            comboBox2.Text = Path.GetPathRoot(this.migpath).ToUpper();
+            getint();
+        }
+        private void CapexwebAutoupdate_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            StartService();
+        }
+        private void StopService()
+        {
+            try
+            {
+                foreach (var serviceController in ServiceController.GetServices())
+                {
+                    if (serviceController.ServiceName.Contains("Tomcat"))
+                    {
+                        tomcat = false;
+                        if (serviceController.Status ==ServiceControllerStatus.Running)
+                        {
+                            serviceController.Stop();
+                            refreshlevel("Tomcat Service Stopped");
+                        }
+
+                    }
+                }
+            }
+            catch(Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+        private void checkFolders()
+        {
+            var folds = folders1.Split(',');
+            string lstfold = "";
+            int folde = 0;
+            foreach (var fo in folds)
+            {
+                if (Directory.Exists(InstalationFolder + "\\" + fo))
+                {
+                    folde++;
+                }
+                else
+                {
+                    Directory.CreateDirectory(InstalationFolder + "\\" + fo);
+                }
+            }
+            if(folde < 6 && !chknewinstall.Checked)
+            {
+                MessageBox.Show("NetBackOffice Update found missing folders " + lstfold + "\r\n Please Contact to Zendetia Customer Support");
+                Close();
+            }
+        }
+        private void closeservice()
+        {
+            Process[] Ps = Process.GetProcessesByName(app);
+            while (Ps.Length != 0)
+            {
+                foreach (Process process in Ps)
+                {
+                    try
+                    {
+                        process.Kill();
+                    }
+                    catch (Exception ex)
+                    {
+                        
+                    }
+                    Ps = Process.GetProcessesByName(app);
+                }
+            }
+        }
+        private void openservice()
+        {
+            if (Process.GetProcessesByName(app).Length == 0)
+            {
+                ProcessStartInfo info = new ProcessStartInfo();
+                info.WorkingDirectory = appservice.Replace(Path.GetFileName(appservice), "");
+                info.FileName = Path.GetFileName(appservice);
+                try
+                {
+                    Process.Start(info);
+
+                }
+                catch (Exception e)
+                {
+
+                }
+            }
+        }
+        private void StartService()
+        {
+            try
+            {
+                foreach (var serviceController in ServiceController.GetServices())
+                {
+                    if (serviceController.ServiceName.Contains("Tomcat") && serviceController.Status == ServiceControllerStatus.Stopped)
+                    {
+                        serviceController.Start();
+                        refreshlevel("Tomcat Service Started");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+
+        }
+        private void migration()
+        {
+            refreshlevel("Migration Start");
+            if (chknewinstall.Checked == true && migpath == string.Empty)
+            {
+                MessageBox.Show("pls select Migration Sorce folder");
+                return;
+            }
+            if (this.InstalationFolder == string.Empty)
+            {
+                MessageBox.Show("Please Select Target Folder");
+                if (this.InstalationFolder == string.Empty)
+                {
+                    return;
+                }
+                if (!Directory.Exists(this.InstalationFolder))
+                {
+                    MessageBox.Show("Target Folder not gound " + this.InstalationFolder);
+                    return;
+                }
+                return;
+
+            }
+            refreshlevel("Migration folder check Start");
+            checkFolders();
+            refreshlevel("Migration folder check End");
+            installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", ""); ;
+            if (chknewinstall.Checked == true && !Directory.Exists(installdir + "\\tomcat\\webapps\\capexweb"))
+            {
+                MessageBox.Show("Please install Tomcat 8 before migration");
+                return;
+            }
+            refreshlevel("Check internet Connection");
+            this.capexlistbox.Visible = false;
+            this.progressBar2.Style = ProgressBarStyle.Marquee;
+            this.listBox1.Items.Clear();
+            refreshlevel("Check internet Connection end");
+            if (this.InstalationFolder != string.Empty)
+            {
+                this.label2.Text = this.InstalationFolder;
+                this.button1.Enabled = false;
+                this.chknewinstall.Enabled = false;
+                WorkerThread.RunWorkerAsync();
+
+            }
+           
+        }
+        private void button1_Click(object sender, EventArgs e)
+        {
+            migration();
+        }
+        private void UpdateCapexweb()
+        {
+            paths.Clear();
+            try
+            {
+                foreach (var d in Directory.GetDirectories(InstalationFolder))
+                {
+                    if (d.ToUpper().Contains("WORK"))
+                    {
+                        Directory.Delete(Path.GetFullPath(d), true);
+                    }
+                    if (d.ToUpper().Contains("CAPEXWEB\\WEBAPPS"))
+                    {
+                        Directory.Delete(Path.GetFullPath(d), true);
+                    }
+                }
+                if (folders == string.Empty)
+                {
+                    DirSearch(@InstalationFolder);
+                }
+                else
+                {
+                    foreach (var z in folders.Split(','))
+                    {
+                        if (Directory.Exists(InstalationFolder + "\\" + z))
+                        {
+                            DirSearch(@InstalationFolder + "\\" + z);
+                            paths.Add(InstalationFolder + "\\" + z);
+                        }
+                    }
+                }
+                Getfiles1();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+        private void refreshlistbox(string lstitems)
+        {
+            if (listBox1.InvokeRequired)
+            {
+                this.Invoke(new refreshlstbox(refreshlistbox), new object[] { lstitems });
+            }
+            else
+            {
+                string[] detaisl = lstitems.Split('|');
+                ListViewItem lil = new ListViewItem(detaisl);
+
+                listBox1.Items.Add(lil);
+                if (detaisl.Length > 1)
+                {
+                    label1.Text = detaisl[1];
+                }
+                else
+                {
+                    label1.Text = detaisl[0];
+                }
+                listBox1.Refresh();
+
+            }
+        }
+        private void refreshlevel(string filename)
+        {
+            if (label1.InvokeRequired)
+            {
+                this.Invoke(new refreshlstbox(refreshlevel), new object[] { filename });
+            }
+            else
+            {
+
+                label1.Text = filename;
+
+
+            }
+        }
+        private void refreshprogress(int prog)
+        {
+            if (progressBar1.InvokeRequired)
+            {
+                this.Invoke(new setProgressbar(refreshprogress), new object[] { prog });
+            }
+            else
+            {
+                if (prog == 0)
+                {
+                    progressBar1.Minimum = prog;
+                    progressBar1.Value = 0;
+                }
+                else
+                {
+                    if (prog == 100)
+                    {
+                        progressBar1.Maximum = prog;
+                    }
+                    else
+                    {
+                        progressBar1.Value = prog;
+                    }
+
+                }
+            }
+        }
+        private void DirSearch(string sDir)
+        {
+            try
+            {
+                refreshlevel("Searching Local Folder");
+                foreach (string d in Directory.GetDirectories(sDir))
+                {
+                    if(d.ToUpper().Contains("WORK"))
+                    {
+                        Directory.Delete(Path.GetFullPath(d));
+                    }
+                    if (d.ToUpper().Contains("WEB-INF"))
+                    {
+                        paths.Add(Path.GetFullPath(d));
+                        DirSearch(d);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+        private bool isValidConnection()
+        {
+            string[] files = null;
+            try
+            {
+                FTP ftp = new FTP(this.host, this.User, this.pwd);
+                 files = ftp.directoryListSimple("/",true);
+            }
+            catch(Exception ex)
+            {
+                LogWriter.WriteLog(ex);
+            }
+            
+            if (files.Length > 0)
+            {
+                return true;
+            }
+            return false;
+        }
+        private bool ValidConnection()
+        {
+            try
+            {
+                if (list != null)
+                {
+                    list.Clear();
+                }
+                FTP ftp = new FTP(this.host, this.User, this.pwd);
+                if (chkjarfiles.Checked == true)
+                {
+                    list = ftp.directoryListSimple("/").Where(x => x.FullName.Contains("/WEB-INF")).ToList();
+                }
+                else
+                {
+                    list = ftp.directoryListSimple("/").ToList();
+                }
+            }
+            catch(Exception ex)
+            {
+                LogWriter.WriteLog(ex);
+            }
+            
+            if (list!=null && list.Count>0)
+            {
+                return true;
+            }
+            return false;
+        }
+        private bool ValidConnectionins()
+        {
+            if (!chknewinstall.Checked)
+                return true;
+            try
+            {
+                if (list1 != null)
+                {
+                    list1.Clear();
+                }
+                FTP ftp = new FTP(this.hostins, this.Userins, this.pwdins);
+                list1 = ftp.directoryListSimple("/").ToList();
+            }
+            catch (Exception ex)
+            {
+                LogWriter.WriteLog(ex);
+            }
+
+            if (list1 != null && list1.Count > 0)
+            {
+                return true;
+            }
+            return false;
+        }
+        private void Getfiles1()
+        {
+            refreshlevel("Geting files");
+            
+            try
+            {
+                FTP ftp = new FTP(this.host, this.User, this.pwd);
+                ftp.FTPDownloadProgress += ftp_FTPDownloadProgress;
+                ftp.FTPOpertionCompleted += ftp_FTPOpertionCompleted;
+                string iF=  InstalationFolder.ToUpper().Replace("\\WEBAPPS\\CAPEXWEB", "");
+                
+                foreach (FtpListItem item in list.OrderByDescending(x => x.FullName))
+                {
+                    refreshlevel("Searching Files "+item.FullName);
+                    if (item.Type == FtpFileSystemObjectType.File && item.FullName != "/.ftpquota")
+                    {
+                        try
+                        {
+                            string localPath = ResolveUnderBase(iF, item.FullName);
+                            if (localPath == null)
+                            {
+                                LogWriter.WriteLog("Skipping " + item.FullName + ": outside installation folder");
+                                continue;
+                            }
+                            string s = ftp.getFileSize(item.FullName);
+                            DateTime f = ftp.getFileCreatedDateTime(item.FullName);
+                            
+                            FileInfo fi = new FileInfo(localPath);
+                            long diff = Math.Abs((f.Ticks - fi.LastWriteTime.Ticks) / TimeSpan.TicksPerSecond);
+                            if (diff > 15 && s != "0")
+                            {
+                                dpaths.Add(item.FullName);
+                                refreshlevel("Downloading " + item.FullName);
+                                try
+                                {
+                                    ftp.download(item.FullName, localPath);
+                                }
+                                catch(Exception e)
+                                {
+                                    LogWriter.WriteLog(e);
+                                }
+                                if (File.Exists(localPath))
+                                {
+                                    FileInfo file = new FileInfo(localPath);
+                                    file.LastWriteTime = f;
+                                }
+                                refreshlistbox(item.FullName + "| " + s + " Bytes |" + f.ToString("dd-MM-yyyy HH:mm:ss") + "-" + fi.LastWriteTime.ToString("dd-MM-yyyy HH:mm:ss"));
+                            }
+                        }
+                        catch(Exception e)
+                        {
+                            LogWriter.WriteLog(e);
+                        }
+                    }
+                    else if(item.Type == FtpFileSystemObjectType.Directory)
+                    {
+                        try
+                        {
+                            string localDir = ResolveUnderBase(iF, item.FullName);
+                            if (localDir == null)
+                            {
+                                LogWriter.WriteLog("Skipping " + item.FullName + ": outside installation folder");
+                                continue;
+                            }
+                            Directory.CreateDirectory(localDir);
+                            foldercreated = true;
+                        }
+                        catch(Exception e)
+                        {
+                            LogWriter.WriteLog(e);
+                        }
+                    }
+                }
+            }
+            catch(Exception e)
+            {
+                LogWriter.WriteLog(e.Message);
+            }
+            
+        }
+        private static string ResolveUnderBase(string baseFolder, string remoteName)
+        {
+            string root = Path.GetFullPath(baseFolder + "\\");
+            if (!root.EndsWith("\\"))
+            {
+                root += "\\";
+            }
+            string full = Path.GetFullPath((baseFolder + remoteName).Replace("/", @"\"));
+            return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) ? full : null;
+        }
+        void ftp_FTPOpertionCompleted(object sender, FTPOperationCompletedEventArgs e)
+        {
+            refreshprogress(100);
+            refreshprogress(0);
+        }
+
+        void ftp_FTPDownloadProgress(object sender, DownloadProgressEventArgs e)
+        {
+            refreshprogress(e.ProgressPercentage);
+        }
+
+        private void WorkerThread_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            this.button1.Enabled = true;
+            this.chknewinstall.Enabled = true;
+            StartService();
+            this.progressBar2.Style = ProgressBarStyle.Blocks;
+            refreshlevel("Your NetBackOffice is Up-to-date");
+            DialogResult rtn = MessageBox.Show("Your NetBackOffice is Up-to-date\r\n Please Close Application", "Message", MessageBoxButtons.YesNo);
+            if (rtn == DialogResult.Yes)
+            {
+                this.Close();
+            }
+        }
+
+        private void WorkerThread_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        {
+            if(chknewinstall.Checked)
+            { 
+                refreshlevel("Copy files Start");
+                copyfilesfromold();
+                refreshlevel("Copy files End");
+            }
+            
+        }
+		public static void AddUpdateAppSettings(string key, string value)
+        {
+            try
+            {
+                var configFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                var settings = configFile.AppSettings.Settings;
+                if (settings[key] == null)
+                {
+                    settings.Add(key, value);
+                }
+                else
+                {
+                    settings[key].Value = value;
+                }
+                configFile.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
+            }
+            catch (ConfigurationErrorsException)
+            {
+                Console.WriteLine("Error writing app settings");
+            }
+        }
+        public static void AddAppSettings(string key, string value)
+        {
+            try
+            {
+                var configFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                var settings = configFile.AppSettings.Settings;
+                if (settings[key] == null)
+                {
+                    settings.Add(key, value);
+                    
+                }
+                configFile.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
+            }
+            catch (ConfigurationErrorsException)
+            {
+                Console.WriteLine("Error writing app settings");
+            }
+        }
+
+        private void WorkerThread_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
+        {
+
+        }
+        private bool IsConnectedToInternet()
+        {
+            const string REMOTE_URI = "www.google.co.in";
+
+            bool pingable = false;
+            Ping pinger = new Ping();
+            try
+            {
+                PingReply reply = pinger.Send(REMOTE_URI, 3000);
+                if (reply.Status == IPStatus.Success)
+                {
+                    return true;
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show("Network Issue :"+e.Message);
+            }
+            return pingable;
+        }
+
+
+
+        private void capexlistbox_SelectedValueChanged(object sender, EventArgs e)
+        {
+            
+            if (capexlistbox.SelectedItem.ToString().Length > 5)
+            {
+                InstalationFolder = capexlistbox.SelectedItem.ToString();
+            }
+            else
+            {
+                InstalationFolder = capexlistbox.SelectedItem.ToString() + @"tomcat\webapps\capexweb";
+            }
+            NetUpdate.AddUpdateAppSettings("folder", this.InstalationFolder);
+            this.label2.Text = InstalationFolder.ToUpper();
+
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            if (chknewinstall.Checked == true)
+            {
+                FolderBrowserDialog z = new FolderBrowserDialog();
+                z.Description = "Please Select Target Folder for migration";
+                z.ShowDialog();
+                InstalationFolder = z.SelectedPath;
+                label2.Text = InstalationFolder;
+                installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", "");
+                if (!Directory.Exists(InstalationFolder))
+                {
+                    MessageBox.Show("Target Folder not exists");
+                }
+            }
+
+        }
+        private void copyfilesfromold()
+        {
+
+            if (installdir != string.Empty && Directory.Exists(migpath) && chknewinstall.Checked == true)
+            {
+
+                foreach (string newPath in Directory.GetFiles(migpath))
+                {
+                    refreshlevel(newPath);
+                    var path2 = newPath.Substring(migpath.Length + 1);
+                    File.Copy(newPath, System.IO.Path.Combine(InstalationFolder, path2), true);
+                }
+                string[] hint = { migpath + "\\capexweb", migpath + "\\commexonline", migpath + "\\dponline", migpath + "\\dponline", migpath + "\\fxfutures"};
+                foreach (string d in hint)
+                {
+                    if (Directory.Exists(d))
+                    {
+                        if (!Directory.Exists(d.Replace(migpath, InstalationFolder)))
+                        {
+                            Directory.CreateDirectory(d.Replace(migpath, InstalationFolder));
+                        }
+                        foreach (string filename in Directory.GetFiles(d))
+                        {
+                            File.Copy(filename, filename.Replace(migpath, InstalationFolder), true);
+                            refreshlevel("Copy  "+filename + "To " + filename.Replace(migpath, InstalationFolder));
+                        }                           
+                    }
+                }
+            }
+        }
+        void Deletefiles()
+        {
+            if (File.Exists(InstalationFolder + "\\WEB-INF\\LIB\\log4j-1.2.15.jar"))
+            {
+                File.Delete(InstalationFolder + "\\WEB-INF\\LIB\\log4j-1.2.15.jar");
+            }
+            if (File.Exists(InstalationFolder + "\\WEB-INF\\LIB\\classes12.jar"))
+            {
+                File.Delete(InstalationFolder + "\\WEB-INF\\LIB\\classes12.jar");
+            }
+        }
+        private void DirectoryCopy(string sourceDirName, string destDirName, bool copySubDirs)
+        {
+            DirectoryInfo dir = new DirectoryInfo(sourceDirName);
+            DirectoryInfo[] dirs = dir.GetDirectories();
+
+            if (!Directory.Exists(destDirName))
+            {
+                Directory.CreateDirectory(destDirName);
+            }
+
+            FileInfo[] files = dir.GetFiles();
+            foreach (FileInfo file in files)
+            {
+                string temppath = System.IO.Path.Combine(destDirName, file.Name);
+                if (!File.Exists(temppath))
+                {
+                    refreshlevel(temppath);
+                    file.CopyTo(temppath, false);
+                }
+               
+            }
+            if (copySubDirs)
+            {
+                foreach (DirectoryInfo subdir in dirs)
+                {
+                    string temppath = System.IO.Path.Combine(destDirName, subdir.Name);
+                    DirectoryCopy(subdir.FullName, temppath, copySubDirs);
+                }
+            }
+        }
+
+        private void chkjarfiles_CheckedChanged(object sender, EventArgs e)
+        {
+            if (chkjarfiles.Checked == true)
+            {
+                chknewinstall.Checked = false;
+                migpath = string.Empty;
+            }
+        }
+
+        private void chknewinstall_CheckedChanged(object sender, EventArgs e)
+        {
+            if (chknewinstall.Checked == true)
+            {
+                chkjarfiles.Checked = false;
+            }
+        }
+
+        private void button3_Click(object sender, EventArgs e)
+        {
+            if (chknewinstall.Checked == true)
+            {
+                chkjarfiles.Checked = false;
+                FolderBrowserDialog z = new FolderBrowserDialog();
+                z.Description = "Please select capexweb for migration";
+                z.ShowDialog();
+                migpath = z.SelectedPath;
+                label4.Text = migpath;
+                if (!Directory.Exists(migpath))
+                {
+                    MessageBox.Show("source Folder not exists");
+                }
+                if (migpath == string.Empty)
+                {
+                    chkjarfiles.Checked = false;
+                }
+            }
+
+        }
+
+        private void comboBox1_SelectedValueChanged(object sender, EventArgs e)
+        {
+            InstalationFolder = comboBox1.Text + @"tomcat\webapps\capexweb";
+            label2.Text = InstalationFolder;
+        }
+
+        private void button4_Click(object sender, EventArgs e)
+        {
+            NetUpdate.AddUpdateAppSettings("Target", InstalationFolder);
+            NetUpdate.AddUpdateAppSettings("Source", migpath);
+            if (!Directory.Exists(comboBox1.Text + @"tomcat\webapps\capexweb"))
+            {
+                refreshlevel("Start installation");
+                button4.Enabled = false;
+                Downasy();
+            }
+            else
+            {
+                MessageBox.Show("Tomcat Already installed");
+            }
+        }
+        public static bool ValidateServerCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        {
+            return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+        }
+        public void downl()
+        {
+            try
+            {
+                if (File.Exists(comboBox1.Text + "tomcat8.zip"))
+                {
+                    var fi = new FileInfo(comboBox1.Text + "tomcat8.zip");
+                    if (fi.Length > 20*1024*1024)
+                    {
+                        DialogResult rtn = MessageBox.Show("Download Completed\r\n Do You Want to Extract files", "Message", MessageBoxButtons.YesNo);
+                        if (rtn == DialogResult.Yes)
+                        {
+                            if (File.Exists(comboBox1.Text + "tomcat8.zip"))
+                            {
+                                if (!Directory.Exists(comboBox1.Text + @"tomcat"))
+                                {
+                                    Directory.CreateDirectory(comboBox1.Text + @"tomcat");
+                                }
+                                try
+                                {
+                                    refreshlevel("Extract files");
+                                    Application.UseWaitCursor = true;
+                                    ZLibNet.UnZipper unZipper = new ZLibNet.UnZipper();
+                                    unZipper.Destination = comboBox1.Text;
+                                    unZipper.IfFileExist = ZLibNet.enIfFileExist.Overwrite;
+                                    unZipper.ItemList.Add(new string[1] { "*.*" });
+                                    unZipper.Recurse = true;
+                                    unZipper.NoDirectoryNames = false;
+                                    unZipper.ZipFile = comboBox1.Text + "tomcat8.zip";
+                                    unZipper.UnZip();
+                                    Application.UseWaitCursor = false;
+                                    refreshlevel("Extract files end");
+
+                                }
+                                catch (Exception ex)
+                                {
+                                    refreshlevel("Extract files end");
+                                }
+
+                            }
+                            if (!Directory.Exists(comboBox1.Text + @"tomcat\logs"))
+                            {
+                                Directory.CreateDirectory(comboBox1.Text + @"tomcat\logs");
+                            }
+                            if (!Directory.Exists(comboBox1.Text + @"tomcat\temp"))
+                            {
+                                Directory.CreateDirectory(comboBox1.Text + @"tomcat\temp");
+                            }
+                        }
+                    }
+                    else
+                    {
+                        MessageBox.Show("File not downloded properly");
+                    }
+
+                }
+                else
+                {
+                    MessageBox.Show("File not downloded properly");
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show("File not downloded properly");
+            }
+        }
+        public void Downasy()
+        {
+            string url = "https://downloads.example/tomcat8.zip";
+            string fileName =comboBox1.Text + "tomcat8.zip";
+            File.Delete(comboBox1.Text + "tomcat8.zip");
+            ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12 | SecurityProtocolType.Tls11;
+            System.Net.WebClient wc = new System.Net.WebClient();
+            wc.Headers.Add(HttpRequestHeader.UserAgent, "Other");
+            wc.Headers.Add(HttpRequestHeader.Accept, "*/*");
+            wc.DownloadFileCompleted += Wc__DownloadFileCompleted;
+            wc.DownloadProgressChanged += Wc__DownloadProgressChanged;
+            try
+            {
+                refreshlevel("Start installation");
+                refreshlevel("Downloading");
+                wc.DownloadFileTaskAsync(url, fileName);
+               
+            }
+            catch (Exception e)
+            {
+
+            }
+
+        }
+
+        private void Wc__DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        {
+            refreshlevel("Downloading in Progress");
+            refreshprogress(e.ProgressPercentage);
+        }
+
+        private void Wc__DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        {
+            if (e.Cancelled)
+            {
+                MessageBox.Show("File Download Cancelled");
+                button4.Enabled = true;
+            }
+            else if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                button4.Enabled = true;
+            }
+            else
+            {
+                refreshprogress(100);
+                refreshlevel("Downloading in Finish");
+                downl();
+                migration();
+                if (Directory.Exists(migpath + "\\WEB-INF"))
+                {
+                    Directory.Move(migpath + "\\WEB-INF",migpath + "\\WEB-INF_OLD");
+                }
+                button4.Enabled = true;
+                refreshlevel("End installation");
+            }
+        }
+
+        private void button5_Click(object sender, EventArgs e)
+        {
+            InstalationFolder = label2.Text;
+            if(!Directory.Exists(InstalationFolder))
+            {
+                MessageBox.Show("InstalationFolder not found");
+                return;
+            }
+            NetUpdate.AddUpdateAppSettings("Target", InstalationFolder);
+            NetUpdate.AddUpdateAppSettings("Source", migpath);
+            refreshlevel("Start updating");
+            appservice = InstalationFolder.ToUpper().Replace(@"\WEBAPPS\CAPEXWEB", "") + @"\bin\startup.bat";
+            app = "JAVA";
+            button5.Enabled = false;
+            checkFolders();
+            if (!ValidConnection())
+            {
+                MessageBox.Show("Please Check Your Internet Connection and FTP port");
+                return;
+            }
+            UpdateCapexweb();
+            openservice();
+            progressBar2.Style = ProgressBarStyle.Blocks;
+            refreshlevel("Your NetBackOffice is Up-to-date");
+            DialogResult rtn = MessageBox.Show("Your NetBackOffice is Up-to-date\r\n Please Close Application", "Message", MessageBoxButtons.YesNo);
+            if (rtn == DialogResult.Yes)
+            {
+                this.Close();
+            }
+            refreshlevel("End updating");
+            button5.Enabled = true;
+        }
+
+        private void comboBox2_SelectedValueChanged(object sender, EventArgs e)
+        {
+            migpath = comboBox2.Text + "capexweb";
+            label4.Text = migpath;
+
+        }
+    }
+}
