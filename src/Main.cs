@@ -13,4 +13,13 @@ namespace NetBackOfficeUpdate
     delegate void setProgressbar(int progress);
     delegate  void setenabled();
 
+    static class Program
+    {
+        [System.STAThread]
+        static void Main()
+        {
+            Application.Run(new NetUpdate());
+        }
+    }
+
 }
