@@ -142,23 +142,30 @@ namespace NetBackOfficeUpdate
         //upload
         public void upload(string remoteFile, string localFile)
         {
+            _nTotalBytes = new FileInfo(localFile).Length;
             Action<FtpProgress> progres = delegate (FtpProgress p)
             {
+                // FluentFTP's last upload report gives 100 % with no byte count.
+                _nUploadBytes = p.Progress == 100 ? _nTotalBytes : p.TransferredBytes;
+                UploadProgress();
             };
-            // An existing remote file is overwritten and nothing is checked after the transfer;
-            // the progress callback ignores every report.
+            // An existing remote file is overwritten and nothing is checked after the transfer.
             ftp.UploadFile(localFile, remoteFile, FtpRemoteExists.Overwrite, false, FtpVerify.None, progres);
+            UploadCompleted();
         }
 
         //download
         public void download(string remoteFile, string localFile)
         {
+            _nTotalBytes = ftp.GetFileSize(remoteFile);
             Action<FtpProgress> progres = delegate (FtpProgress p)
             {
+                _nDownloadBytes = p.TransferredBytes;
+                DownloadProgress();
             };
-            // With Append, an existing local file keeps its bytes and the new data is added after
-            // them.
-            ftp.DownloadFile(localFile, remoteFile, FtpLocalExists.Append, FtpVerify.None, progres);
+            // An existing local file is overwritten.
+            ftp.DownloadFile(localFile, remoteFile, FtpLocalExists.Overwrite, FtpVerify.None, progres);
+            DownloadCompleted();
         }
 
         //get file size
@@ -259,8 +266,6 @@ namespace NetBackOfficeUpdate
         {
             if (FTPDownloadProgress != null)
             {
-                // The totals come from the counter fields, which nothing in this class updates, so
-                // they stay at zero unless set from outside.
                 FTPDownloadProgress(this, new DownloadProgressEventArgs(this._nTotalBytes, this._nDownloadBytes));
             }
         }
@@ -289,9 +294,7 @@ namespace NetBackOfficeUpdate
         {
             if (FTPOpertionCompleted != null)
             {
-                // The upload completion reports the download counter, exactly as the download
-                // completion does.
-                FTPOpertionCompleted(this, new FTPOperationCompletedEventArgs(this._nTotalBytes, this._nDownloadBytes));
+                FTPOpertionCompleted(this, new FTPOperationCompletedEventArgs(this._nTotalBytes, this._nUploadBytes));
             }
         }
     }

@@ -14,6 +14,7 @@ using System.Diagnostics;
 using System.Net.NetworkInformation;
 using System.ServiceProcess;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 
 namespace NetBackOfficeUpdate
 {
@@ -65,7 +66,7 @@ namespace NetBackOfficeUpdate
         private void getint()
         {
             InstalationFolder = ConfigurationManager.AppSettings["folder"].ToString();
-            host = "ftp://updates.example";
+            host = ConfigurationManager.AppSettings["host"];
             User = "<ftp-user>";
             pwd = "<ftp-password>";
 
@@ -268,7 +269,7 @@ namespace NetBackOfficeUpdate
             checkFolders();
             refreshlevel("Migration folder check End");
             installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", ""); ;
-            if (chknewinstall.Checked == true && !Directory.Exists(installdir + "\\tomcat\\webapps\\capexweb"))
+            if (chknewinstall.Checked == true && !Directory.Exists(Path.GetPathRoot(InstalationFolder) + "tomcat\\webapps\\capexweb"))
             {
                 MessageBox.Show("Please install Tomcat 8 before migration");
                 return;
@@ -499,7 +500,7 @@ namespace NetBackOfficeUpdate
                 FTP ftp = new FTP(this.host, this.User, this.pwd);
                 ftp.FTPDownloadProgress += ftp_FTPDownloadProgress;
                 ftp.FTPOpertionCompleted += ftp_FTPOpertionCompleted;
-                string iF=  InstalationFolder.ToUpper().Replace("\\WEBAPPS\\CAPEXWEB", "");
+                string iF=  Regex.Replace(InstalationFolder, @"\\WEBAPPS\\CAPEXWEB", "", RegexOptions.IgnoreCase);
                 
                 foreach (FtpListItem item in list.OrderByDescending(x => x.FullName))
                 {
@@ -573,9 +574,9 @@ namespace NetBackOfficeUpdate
         private static string ResolveUnderBase(string baseFolder, string remoteName)
         {
             string root = Path.GetFullPath(baseFolder + "\\");
-            if (!root.EndsWith("\\"))
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                root += "\\";
+                root += Path.DirectorySeparatorChar;
             }
             string full = Path.GetFullPath((baseFolder + remoteName).Replace("/", @"\"));
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase) ? full : null;
@@ -629,7 +630,7 @@ namespace NetBackOfficeUpdate
                 {
                     settings[key].Value = value;
                 }
-                configFile.Save(ConfigurationSaveMode.Modified);
+                configFile.Save(ConfigurationSaveMode.Full);
                 ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
             }
             catch (ConfigurationErrorsException)
@@ -648,7 +649,7 @@ namespace NetBackOfficeUpdate
                     settings.Add(key, value);
                     
                 }
-                configFile.Save(ConfigurationSaveMode.Modified);
+                configFile.Save(ConfigurationSaveMode.Full);
                 ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
             }
             catch (ConfigurationErrorsException)
@@ -836,6 +837,7 @@ namespace NetBackOfficeUpdate
 
         private void button4_Click(object sender, EventArgs e)
         {
+            InstalationFolder = label2.Text;
             NetUpdate.AddUpdateAppSettings("Target", InstalationFolder);
             NetUpdate.AddUpdateAppSettings("Source", migpath);
             if (!Directory.Exists(comboBox1.Text + @"tomcat\webapps\capexweb"))
@@ -921,7 +923,7 @@ namespace NetBackOfficeUpdate
         }
         public void Downasy()
         {
-            string url = "https://downloads.example/tomcat8.zip";
+            string url = ConfigurationManager.AppSettings["url"];
             string fileName =comboBox1.Text + "tomcat8.zip";
             File.Delete(comboBox1.Text + "tomcat8.zip");
             ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(ValidateServerCertificate);
