@@ -52,7 +52,7 @@ namespace NetBackOfficeUpdate
             dpaths = new List<string>();
             tomcat = true;
             foldercreated = false;
-            NetUpdate.AddUpdateAppSettings("folder", this.InstalationFolder);
+            NetUpdate.AddAppSettings("folder", "");
             this.progressBar1.Visible = true;
             this.progressBar2.Visible = true;
             ToolTip tooltip = new ToolTip() { ShowAlways = true };
@@ -100,6 +100,7 @@ namespace NetBackOfficeUpdate
                     if (z.IsReady)
                     {
                             capexlistbox.Items.AddRange(DriveInfo.GetDrives().Where(x => x.DriveType == DriveType.Fixed).Select(x => x.Name).Distinct().ToArray());
+                            break;
                     }
             }
             }
@@ -164,7 +165,7 @@ namespace NetBackOfficeUpdate
                 MessageBox.Show(ex.Message);
             }
         }
-        private void checkFolders()
+        private bool checkFolders()
         {
             var folds = folders1.Split(',');
             string lstfold = "";
@@ -177,6 +178,7 @@ namespace NetBackOfficeUpdate
                 }
                 else
                 {
+                    lstfold += fo + " ";
                     Directory.CreateDirectory(InstalationFolder + "\\" + fo);
                 }
             }
@@ -184,7 +186,9 @@ namespace NetBackOfficeUpdate
             {
                 MessageBox.Show("NetBackOffice Update found missing folders " + lstfold + "\r\n Please Contact to Zendetia Customer Support");
                 Close();
+                return false;
             }
+            return true;
         }
         private void closeservice()
         {
@@ -266,7 +270,10 @@ namespace NetBackOfficeUpdate
 
             }
             refreshlevel("Migration folder check Start");
-            checkFolders();
+            if (!checkFolders())
+            {
+                return;
+            }
             refreshlevel("Migration folder check End");
             installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", ""); ;
             if (chknewinstall.Checked == true && !Directory.Exists(Path.GetPathRoot(InstalationFolder) + "tomcat\\webapps\\capexweb"))
@@ -293,7 +300,7 @@ namespace NetBackOfficeUpdate
         {
             migration();
         }
-        private void UpdateCapexweb()
+        private bool UpdateCapexweb()
         {
             paths.Clear();
             try
@@ -325,10 +332,12 @@ namespace NetBackOfficeUpdate
                     }
                 }
                 Getfiles1();
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                return false;
             }
         }
         private void refreshlistbox(string lstitems)
@@ -405,7 +414,7 @@ namespace NetBackOfficeUpdate
                 {
                     if(d.ToUpper().Contains("WORK"))
                     {
-                        Directory.Delete(Path.GetFullPath(d));
+                        Directory.Delete(Path.GetFullPath(d), true);
                     }
                     if (d.ToUpper().Contains("WEB-INF"))
                     {
@@ -501,6 +510,7 @@ namespace NetBackOfficeUpdate
                 ftp.FTPDownloadProgress += ftp_FTPDownloadProgress;
                 ftp.FTPOpertionCompleted += ftp_FTPOpertionCompleted;
                 string iF=  Regex.Replace(InstalationFolder, @"\\WEBAPPS\\CAPEXWEB", "", RegexOptions.IgnoreCase);
+                bool failed = false;
                 
                 foreach (FtpListItem item in list.OrderByDescending(x => x.FullName))
                 {
@@ -531,6 +541,8 @@ namespace NetBackOfficeUpdate
                                 catch(Exception e)
                                 {
                                     LogWriter.WriteLog(e);
+                                    failed = true;
+                                    continue;
                                 }
                                 if (File.Exists(localPath))
                                 {
@@ -543,6 +555,7 @@ namespace NetBackOfficeUpdate
                         catch(Exception e)
                         {
                             LogWriter.WriteLog(e);
+                            failed = true;
                         }
                     }
                     else if(item.Type == FtpFileSystemObjectType.Directory)
@@ -564,10 +577,15 @@ namespace NetBackOfficeUpdate
                         }
                     }
                 }
+                if (failed)
+                {
+                    throw new Exception("Some files could not be updated, please see NetBackOfficeUpdate.log and try again");
+                }
             }
             catch(Exception e)
             {
                 LogWriter.WriteLog(e.Message);
+                throw;
             }
             
         }
@@ -730,7 +748,7 @@ namespace NetBackOfficeUpdate
                     var path2 = newPath.Substring(migpath.Length + 1);
                     File.Copy(newPath, System.IO.Path.Combine(InstalationFolder, path2), true);
                 }
-                string[] hint = { migpath + "\\capexweb", migpath + "\\commexonline", migpath + "\\dponline", migpath + "\\dponline", migpath + "\\fxfutures"};
+                string[] hint = { migpath + "\\capexweb", migpath + "\\commexonline", migpath + "\\dponline", migpath + "\\dgcx", migpath + "\\fxfutures"};
                 foreach (string d in hint)
                 {
                     if (Directory.Exists(d))
@@ -739,8 +757,9 @@ namespace NetBackOfficeUpdate
                         {
                             Directory.CreateDirectory(d.Replace(migpath, InstalationFolder));
                         }
-                        foreach (string filename in Directory.GetFiles(d))
+                        foreach (string filename in Directory.GetFiles(d, "*", SearchOption.AllDirectories))
                         {
+                            Directory.CreateDirectory(Path.GetDirectoryName(filename.Replace(migpath, InstalationFolder)));
                             File.Copy(filename, filename.Replace(migpath, InstalationFolder), true);
                             refreshlevel("Copy  "+filename + "To " + filename.Replace(migpath, InstalationFolder));
                         }                           
@@ -855,7 +874,7 @@ namespace NetBackOfficeUpdate
         {
             return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }
-        public void downl()
+        public bool downl()
         {
             try
             {
@@ -891,7 +910,9 @@ namespace NetBackOfficeUpdate
                                 }
                                 catch (Exception ex)
                                 {
-                                    refreshlevel("Extract files end");
+                                    refreshlevel("Extract files failed");
+                                    MessageBox.Show("Extract files failed :" + ex.Message);
+                                    return false;
                                 }
 
                             }
@@ -908,18 +929,22 @@ namespace NetBackOfficeUpdate
                     else
                     {
                         MessageBox.Show("File not downloded properly");
+                        return false;
                     }
 
                 }
                 else
                 {
                     MessageBox.Show("File not downloded properly");
+                    return false;
                 }
             }
             catch (Exception e)
             {
                 MessageBox.Show("File not downloded properly");
+                return false;
             }
+            return true;
         }
         public void Downasy()
         {
@@ -969,7 +994,11 @@ namespace NetBackOfficeUpdate
             {
                 refreshprogress(100);
                 refreshlevel("Downloading in Finish");
-                downl();
+                if (!downl())
+                {
+                    button4.Enabled = true;
+                    return;
+                }
                 migration();
                 if (Directory.Exists(migpath + "\\WEB-INF"))
                 {
@@ -994,13 +1023,20 @@ namespace NetBackOfficeUpdate
             appservice = InstalationFolder.ToUpper().Replace(@"\WEBAPPS\CAPEXWEB", "") + @"\bin\startup.bat";
             app = "JAVA";
             button5.Enabled = false;
-            checkFolders();
+            if (!checkFolders())
+            {
+                return;
+            }
             if (!ValidConnection())
             {
                 MessageBox.Show("Please Check Your Internet Connection and FTP port");
                 return;
             }
-            UpdateCapexweb();
+            if (!UpdateCapexweb())
+            {
+                button5.Enabled = true;
+                return;
+            }
             openservice();
             progressBar2.Style = ProgressBarStyle.Blocks;
             refreshlevel("Your NetBackOffice is Up-to-date");

@@ -68,6 +68,10 @@ namespace NetBackOfficeUpdate.Tests
             File.WriteAllText(Path.Combine(source, "app.properties"), "settings");
             File.WriteAllText(Path.Combine(source, "capexweb", "page.jsp"), "old page");
             File.WriteAllText(Path.Combine(source, "WEB-INF", "web.xml"), "web");
+            Directory.CreateDirectory(Path.Combine(source, "dgcx"));
+            File.WriteAllText(Path.Combine(source, "dgcx", "rates.jsp"), "rates");
+            Directory.CreateDirectory(Path.Combine(source, "capexweb", "CHEQUE"));
+            File.WriteAllText(Path.Combine(source, "capexweb", "CHEQUE", "1.jpg"), "cheque");
 
             using (var app = new AppRun(Config(source)))
             {
@@ -81,14 +85,18 @@ namespace NetBackOfficeUpdate.Tests
             Assert.True(Directory.Exists(Path.Combine(tomcat, "temp")));
             Assert.Equal("settings", File.ReadAllText(Path.Combine(capexweb, "app.properties")));
             Assert.Equal("old page", File.ReadAllText(Path.Combine(capexweb, "capexweb", "page.jsp")));
+            Assert.Equal("rates", File.ReadAllText(Path.Combine(capexweb, "dgcx", "rates.jsp")));
+            Assert.Equal("cheque", File.ReadAllText(Path.Combine(capexweb, "capexweb", "CHEQUE", "1.jpg")));
             Assert.Equal("web", File.ReadAllText(Path.Combine(source, "WEB-INF_OLD", "web.xml")));
             Assert.False(Directory.Exists(Path.Combine(source, "WEB-INF")));
         }
 
         [Fact]
-        public void DownloadAndInstallRefusesAnInstalledTomcatAndAShortZip()
+        public void DownloadAndInstallRefusesAnInstalledTomcatAShortZipAndABrokenZip()
         {
-            using (var app = new AppRun(Config(Path.Combine(servers.NewFolder("none"), "capexweb"))))
+            string source = Path.Combine(servers.NewFolder("kept"), "capexweb");
+            Directory.CreateDirectory(Path.Combine(source, "WEB-INF"));
+            using (var app = new AppRun(Config(source)))
             {
                 Directory.CreateDirectory(Path.Combine(tomcat, "webapps", "capexweb"));
                 app.Click("button4");
@@ -99,9 +107,13 @@ namespace NetBackOfficeUpdate.Tests
                 app.Click("button4");
                 Assert.True(app.WaitForMessage("File not downloded properly", 60), string.Join("\n", app.Messages()));
                 Assert.DoesNotContain(app.Messages(), m => m.Contains("Do You Want to Extract files"));
-                // migration() still runs after it: let it end before /tomcat is removed.
-                app.WaitForMessage("Your NetBackOffice is Up-to-date", 60);
+
+                File.WriteAllBytes(Path.Combine(servers.HttpRoot, "tomcat8.zip"), new byte[21 * 1024 * 1024]);
+                app.Click("button4");
+                Assert.True(app.WaitForMessage("Extract files failed", 60), string.Join("\n", app.Messages()));
             }
+            Assert.False(Directory.Exists(Path.Combine(tomcat, "webapps")));
+            Assert.True(Directory.Exists(Path.Combine(source, "WEB-INF")));
         }
     }
 }

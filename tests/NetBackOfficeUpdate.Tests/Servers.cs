@@ -28,6 +28,10 @@ namespace NetBackOfficeUpdate.Tests
 
         public Servers()
         {
+            // Under Mono each server's stderr reader holds a thread-pool thread and FluentFTP's reads
+            // complete on the pool: with its default minimum of one thread a core, a read now and
+            // then timed out.
+            ThreadPool.SetMinThreads(16, 16);
             FtpRoot = Directory.CreateDirectory(Path.Combine(Root, "ftp")).FullName;
             HttpRoot = Directory.CreateDirectory(Path.Combine(Root, "http")).FullName;
             ftp = Serve("127.0.0.1", 21, "-m pyftpdlib -i 127.0.0.1 -p 21 -u \"" + FtpUser + "\" -P \"" + FtpPassword + "\" -d \"" + FtpRoot + "\" -w");
@@ -59,6 +63,17 @@ namespace NetBackOfficeUpdate.Tests
                 }
             }
             throw new InvalidOperationException("python3 " + arguments + " did not start");
+        }
+
+        /// <summary>
+        /// Starts pyftpdlib on address:21 over the FTP folder, with getint()'s user, after running
+        /// the Python statements in setup on its authorizer a.
+        /// </summary>
+        public Process ServeFtp(string address, string setup)
+        {
+            return Serve(address, 21, "-c \"from pyftpdlib import authorizers, handlers, servers; a = authorizers.DummyAuthorizer(); "
+                + "a.add_user('" + FtpUser + "', '" + FtpPassword + "', '" + FtpRoot + "', 'elradfmw'); handlers.FTPHandler.authorizer = a; "
+                + "s = servers.FTPServer(('" + address + "', 21), handlers.FTPHandler); " + setup + "; s.serve_forever()\"");
         }
 
         /// <summary>Empties the FTP server's folder.</summary>

@@ -42,6 +42,7 @@ namespace NetBackOfficeUpdate.Tests
         public void StartShowsTheDefaultFoldersAndKeepsTheSettings()
         {
             string config = Config("", "");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"folder\" value=\"\"", "key=\"folder\" value=\"/saved/capexweb\""));
             for (int start = 0; start < 2; start++)
             {
                 using (var app = new AppRun(config))
@@ -53,6 +54,7 @@ namespace NetBackOfficeUpdate.Tests
                 }
                 string saved = File.ReadAllText(config);
                 Assert.All(new[] { "folder", "Target", "Source", "host", "url" }, key => Assert.Contains("key=\"" + key + "\"", saved));
+                Assert.Contains("key=\"folder\" value=\"/saved/capexweb\"", saved);
             }
         }
 
@@ -97,6 +99,34 @@ namespace NetBackOfficeUpdate.Tests
         }
 
         [Fact]
+        public void UpdateReportsAFileItCouldNotDownloadAndKeepsItsOldTime()
+        {
+            string tomcat = Path.Combine(servers.NewFolder("notsent"), "tomcat");
+            string changed = Local(Path.Combine(tomcat, "webapps", "capexweb", "WEB-INF", "changed.xml"), "old");
+            DateTime old = new DateTime(2019, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            File.SetLastWriteTimeUtc(changed, old);
+            Remote("webapps/capexweb/WEB-INF/changed.xml", "changed on the server");
+            // This server lists WEB-INF and gives its sizes and times, but sends none of its files.
+            Process refusing = servers.ServeFtp("127.0.0.3", "a.override_perm('" + Servers.FtpUser + "', '" + Path.Combine(servers.FtpRoot, "webapps", "capexweb", "WEB-INF") + "', 'el', True)");
+            try
+            {
+                using (var app = new AppRun(Config(tomcat + "\\webapps\\capexweb", "", "ftp://127.0.0.3")))
+                {
+                    app.Click("button5");
+                    Assert.True(app.WaitForMessage("could not be updated", 60), string.Join("\n", app.Messages()));
+                    Assert.DoesNotContain(app.Messages(), m => m.Contains("Up-to-date"));
+                    Assert.Empty(app.Rows());
+                }
+            }
+            finally
+            {
+                refusing.Kill();
+            }
+            Assert.Equal("old", File.ReadAllText(changed));
+            Assert.Equal(old, File.GetLastWriteTimeUtc(changed));
+        }
+
+        [Fact]
         public void JarFilesOnlyDownloadsOnlyWebInf()
         {
             string tomcat = Path.Combine(servers.NewFolder("jars"), "tomcat");
@@ -119,7 +149,7 @@ namespace NetBackOfficeUpdate.Tests
         }
 
         [Fact]
-        public void UpdateStopsOnAMissingTargetAndOnARefusedLogin()
+        public void UpdateStopsOnAMissingTargetARefusedLoginAndMissingFolders()
         {
             string tomcat = Path.Combine(servers.NewFolder("refused"), "tomcat");
             using (var app = new AppRun(Config(tomcat + "\\webapps\\capexweb", "")))
@@ -144,6 +174,16 @@ namespace NetBackOfficeUpdate.Tests
                 other.Kill();
             }
             Assert.False(File.Exists(Path.Combine(tomcat, "webapps", "capexweb", "WEB-INF", "lib", "x.jar")));
+
+            string partial = Path.Combine(servers.NewFolder("partial"), "tomcat");
+            Directory.CreateDirectory(Path.Combine(partial, "webapps", "capexweb", "WEB-INF"));
+            using (var app = new AppRun(Config(partial + "\\webapps\\capexweb", "")))
+            {
+                app.Check("chkjarfiles");
+                app.Click("button5");
+                Assert.True(app.WaitForMessage("NetBackOffice Update found missing folders", 30), string.Join("\n", app.Messages()));
+            }
+            Assert.False(File.Exists(Path.Combine(partial, "webapps", "capexweb", "WEB-INF", "lib", "x.jar")));
         }
     }
 }
