@@ -32,7 +32,7 @@ namespace NetBackOfficeUpdate
         string Userins;
         string pwdins;
         string folders;
-        string folders1;
+        string requiredFolders;
 
         string installdir;
         string foldercopy;
@@ -43,7 +43,7 @@ namespace NetBackOfficeUpdate
         bool foldercreated;
 
         List<FtpListItem> list;
-        List<FtpListItem> list1;
+        List<FtpListItem> installList;
 
         public NetUpdate()
         {
@@ -74,7 +74,7 @@ namespace NetBackOfficeUpdate
             Userins = "<ftp-install-user>";
             pwdins = "<ftp-install-password>";
 
-            folders1 = "WEB-INF,capexweb,commexonline,dgcx,dponline,fxfutures,images,spot,DST";
+            requiredFolders = "WEB-INF,capexweb,commexonline,dgcx,dponline,fxfutures,images,spot,DST";
 
             folders = "WEB-INF,capexweb,commexonline,dgcx,dponline,fxfutures,images,spot,work";
 
@@ -85,8 +85,8 @@ namespace NetBackOfficeUpdate
                 {
                     try
                     {
-                        string[] hin = Directory.GetDirectories(z.Name, @"tomcat/webapps/capexweb", SearchOption.TopDirectoryOnly);
-                        capexlistbox.Items.AddRange(hin);
+                        string[] found = Directory.GetDirectories(z.Name, @"tomcat/webapps/capexweb", SearchOption.TopDirectoryOnly);
+                        capexlistbox.Items.AddRange(found);
                     }
                     catch (Exception ex)
                     {
@@ -167,24 +167,24 @@ namespace NetBackOfficeUpdate
         }
         private bool checkFolders()
         {
-            var folds = folders1.Split(',');
-            string lstfold = "";
-            int folde = 0;
+            var folds = requiredFolders.Split(',');
+            string missingFolders = "";
+            int existing = 0;
             foreach (var fo in folds)
             {
                 if (Directory.Exists(InstalationFolder + "\\" + fo))
                 {
-                    folde++;
+                    existing++;
                 }
                 else
                 {
-                    lstfold += fo + " ";
+                    missingFolders += fo + " ";
                     Directory.CreateDirectory(InstalationFolder + "\\" + fo);
                 }
             }
-            if(folde < 6 && !chknewinstall.Checked)
+            if(existing < 6 && !chknewinstall.Checked)
             {
-                MessageBox.Show("NetBackOffice Update found missing folders " + lstfold + "\r\n Please Contact to Zendetia Customer Support");
+                MessageBox.Show("NetBackOffice Update found missing folders " + missingFolders + "\r\n Please Contact to Zendetia Customer Support");
                 Close();
                 return false;
             }
@@ -331,7 +331,7 @@ namespace NetBackOfficeUpdate
                         }
                     }
                 }
-                Getfiles1();
+                GetFiles();
                 return true;
             }
             catch (Exception ex)
@@ -348,17 +348,17 @@ namespace NetBackOfficeUpdate
             }
             else
             {
-                string[] detaisl = lstitems.Split('|');
-                ListViewItem lil = new ListViewItem(detaisl);
+                string[] details = lstitems.Split('|');
+                ListViewItem lil = new ListViewItem(details);
 
                 listBox1.Items.Add(lil);
-                if (detaisl.Length > 1)
+                if (details.Length > 1)
                 {
-                    label1.Text = detaisl[1];
+                    label1.Text = details[1];
                 }
                 else
                 {
-                    label1.Text = detaisl[0];
+                    label1.Text = details[0];
                 }
                 listBox1.Refresh();
 
@@ -482,25 +482,25 @@ namespace NetBackOfficeUpdate
                 return true;
             try
             {
-                if (list1 != null)
+                if (installList != null)
                 {
-                    list1.Clear();
+                    installList.Clear();
                 }
                 FTP ftp = new FTP(this.hostins, this.Userins, this.pwdins);
-                list1 = ftp.directoryListSimple("/").ToList();
+                installList = ftp.directoryListSimple("/").ToList();
             }
             catch (Exception ex)
             {
                 LogWriter.WriteLog(ex);
             }
 
-            if (list1 != null && list1.Count > 0)
+            if (installList != null && installList.Count > 0)
             {
                 return true;
             }
             return false;
         }
-        private void Getfiles1()
+        private void GetFiles()
         {
             refreshlevel("Geting files");
             
@@ -509,7 +509,7 @@ namespace NetBackOfficeUpdate
                 FTP ftp = new FTP(this.host, this.User, this.pwd);
                 ftp.FTPDownloadProgress += ftp_FTPDownloadProgress;
                 ftp.FTPOpertionCompleted += ftp_FTPOpertionCompleted;
-                string iF=  Regex.Replace(InstalationFolder, @"\\WEBAPPS\\CAPEXWEB", "", RegexOptions.IgnoreCase);
+                string tomcatFolder=  Regex.Replace(InstalationFolder, @"\\WEBAPPS\\CAPEXWEB", "", RegexOptions.IgnoreCase);
                 bool failed = false;
                 
                 foreach (FtpListItem item in list.OrderByDescending(x => x.FullName))
@@ -519,7 +519,7 @@ namespace NetBackOfficeUpdate
                     {
                         try
                         {
-                            string localPath = ResolveUnderBase(iF, item.FullName);
+                            string localPath = ResolveUnderBase(tomcatFolder, item.FullName);
                             if (localPath == null)
                             {
                                 LogWriter.WriteLog("Skipping " + item.FullName + ": outside installation folder");
@@ -562,7 +562,7 @@ namespace NetBackOfficeUpdate
                     {
                         try
                         {
-                            string localDir = ResolveUnderBase(iF, item.FullName);
+                            string localDir = ResolveUnderBase(tomcatFolder, item.FullName);
                             if (localDir == null)
                             {
                                 LogWriter.WriteLog("Skipping " + item.FullName + ": outside installation folder");
@@ -748,8 +748,8 @@ namespace NetBackOfficeUpdate
                     var path2 = newPath.Substring(migpath.Length + 1);
                     File.Copy(newPath, System.IO.Path.Combine(InstalationFolder, path2), true);
                 }
-                string[] hint = { migpath + "\\capexweb", migpath + "\\commexonline", migpath + "\\dponline", migpath + "\\dgcx", migpath + "\\fxfutures"};
-                foreach (string d in hint)
+                string[] migratedFolders = { migpath + "\\capexweb", migpath + "\\commexonline", migpath + "\\dponline", migpath + "\\dgcx", migpath + "\\fxfutures"};
+                foreach (string d in migratedFolders)
                 {
                     if (Directory.Exists(d))
                     {
