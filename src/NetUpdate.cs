@@ -63,7 +63,7 @@ namespace NetBackOfficeUpdate
             app = "JAVA";
             
         }
-        private void getint()
+        private void init()
         {
             InstalationFolder = ConfigurationManager.AppSettings["folder"].ToString();
             host = ConfigurationManager.AppSettings["host"];
@@ -136,7 +136,7 @@ namespace NetBackOfficeUpdate
             }
             comboBox1.Text = Path.GetPathRoot(this.InstalationFolder).ToUpper();
             comboBox2.Text = Path.GetPathRoot(this.migpath).ToUpper();
-            getint();
+            init();
         }
         private void CapexwebAutoupdate_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -154,7 +154,7 @@ namespace NetBackOfficeUpdate
                         if (serviceController.Status ==ServiceControllerStatus.Running)
                         {
                             serviceController.Stop();
-                            refreshlevel("Tomcat Service Stopped");
+                            refreshlabel("Tomcat Service Stopped");
                         }
 
                     }
@@ -236,7 +236,7 @@ namespace NetBackOfficeUpdate
                     if (serviceController.ServiceName.Contains("Tomcat") && serviceController.Status == ServiceControllerStatus.Stopped)
                     {
                         serviceController.Start();
-                        refreshlevel("Tomcat Service Started");
+                        refreshlabel("Tomcat Service Started");
                     }
                 }
             }
@@ -248,7 +248,7 @@ namespace NetBackOfficeUpdate
         }
         private void migration()
         {
-            refreshlevel("Migration Start");
+            refreshlabel("Migration Start");
             if (chknewinstall.Checked == true && migpath == string.Empty)
             {
                 MessageBox.Show("pls select Migration Sorce folder");
@@ -269,23 +269,23 @@ namespace NetBackOfficeUpdate
                 return;
 
             }
-            refreshlevel("Migration folder check Start");
+            refreshlabel("Migration folder check Start");
             if (!checkFolders())
             {
                 return;
             }
-            refreshlevel("Migration folder check End");
+            refreshlabel("Migration folder check End");
             installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", ""); ;
             if (chknewinstall.Checked == true && !Directory.Exists(Path.GetPathRoot(InstalationFolder) + "tomcat\\webapps\\capexweb"))
             {
                 MessageBox.Show("Please install Tomcat 8 before migration");
                 return;
             }
-            refreshlevel("Check internet Connection");
+            refreshlabel("Check internet Connection");
             this.capexlistbox.Visible = false;
             this.progressBar2.Style = ProgressBarStyle.Marquee;
             this.listBox1.Items.Clear();
-            refreshlevel("Check internet Connection end");
+            refreshlabel("Check internet Connection end");
             if (this.InstalationFolder != string.Empty)
             {
                 this.label2.Text = this.InstalationFolder;
@@ -364,16 +364,16 @@ namespace NetBackOfficeUpdate
 
             }
         }
-        private void refreshlevel(string filename)
+        private void refreshlabel(string text)
         {
             if (label1.InvokeRequired)
             {
-                this.Invoke(new refreshlstbox(refreshlevel), new object[] { filename });
+                this.Invoke(new refreshlstbox(refreshlabel), new object[] { text });
             }
             else
             {
 
-                label1.Text = filename;
+                label1.Text = text;
 
 
             }
@@ -409,7 +409,7 @@ namespace NetBackOfficeUpdate
         {
             try
             {
-                refreshlevel("Searching Local Folder");
+                refreshlabel("Searching Local Folder");
                 foreach (string d in Directory.GetDirectories(sDir))
                 {
                     if(d.ToUpper().Contains("WORK"))
@@ -502,7 +502,7 @@ namespace NetBackOfficeUpdate
         }
         private void GetFiles()
         {
-            refreshlevel("Geting files");
+            refreshlabel("Geting files");
             
             try
             {
@@ -514,7 +514,7 @@ namespace NetBackOfficeUpdate
                 
                 foreach (FtpListItem item in list.OrderByDescending(x => x.FullName))
                 {
-                    refreshlevel("Searching Files "+item.FullName);
+                    refreshlabel("Searching Files "+item.FullName);
                     if (item.Type == FtpFileSystemObjectType.File && item.FullName != "/.ftpquota")
                     {
                         try
@@ -533,7 +533,7 @@ namespace NetBackOfficeUpdate
                             if (diff > 15 && s != "0")
                             {
                                 dpaths.Add(item.FullName);
-                                refreshlevel("Downloading " + item.FullName);
+                                refreshlabel("Downloading " + item.FullName);
                                 try
                                 {
                                     ftp.download(item.FullName, localPath);
@@ -616,7 +616,7 @@ namespace NetBackOfficeUpdate
             this.chknewinstall.Enabled = true;
             StartService();
             this.progressBar2.Style = ProgressBarStyle.Blocks;
-            refreshlevel("Your NetBackOffice is Up-to-date");
+            refreshlabel("Your NetBackOffice is Up-to-date");
             DialogResult rtn = MessageBox.Show("Your NetBackOffice is Up-to-date\r\n Please Close Application", "Message", MessageBoxButtons.YesNo);
             if (rtn == DialogResult.Yes)
             {
@@ -628,9 +628,9 @@ namespace NetBackOfficeUpdate
         {
             if(chknewinstall.Checked)
             { 
-                refreshlevel("Copy files Start");
+                refreshlabel("Copy files Start");
                 copyfilesfromold();
-                refreshlevel("Copy files End");
+                refreshlabel("Copy files End");
             }
             
         }
@@ -744,7 +744,7 @@ namespace NetBackOfficeUpdate
 
                 foreach (string newPath in Directory.GetFiles(migpath))
                 {
-                    refreshlevel(newPath);
+                    refreshlabel(newPath);
                     var path2 = newPath.Substring(migpath.Length + 1);
                     File.Copy(newPath, System.IO.Path.Combine(InstalationFolder, path2), true);
                 }
@@ -761,7 +761,7 @@ namespace NetBackOfficeUpdate
                         {
                             Directory.CreateDirectory(Path.GetDirectoryName(filename.Replace(migpath, InstalationFolder)));
                             File.Copy(filename, filename.Replace(migpath, InstalationFolder), true);
-                            refreshlevel("Copy  "+filename + "To " + filename.Replace(migpath, InstalationFolder));
+                            refreshlabel("Copy  "+filename + "To " + filename.Replace(migpath, InstalationFolder));
                         }                           
                     }
                 }
@@ -794,7 +794,7 @@ namespace NetBackOfficeUpdate
                 string temppath = System.IO.Path.Combine(destDirName, file.Name);
                 if (!File.Exists(temppath))
                 {
-                    refreshlevel(temppath);
+                    refreshlabel(temppath);
                     file.CopyTo(temppath, false);
                 }
                
@@ -861,9 +861,9 @@ namespace NetBackOfficeUpdate
             NetUpdate.AddUpdateAppSettings("Source", migpath);
             if (!Directory.Exists(comboBox1.Text + @"tomcat\webapps\capexweb"))
             {
-                refreshlevel("Start installation");
+                refreshlabel("Start installation");
                 button4.Enabled = false;
-                Downasy();
+                DownloadTomcat();
             }
             else
             {
@@ -874,7 +874,7 @@ namespace NetBackOfficeUpdate
         {
             return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }
-        public bool downl()
+        public bool ExtractTomcat()
         {
             try
             {
@@ -894,7 +894,7 @@ namespace NetBackOfficeUpdate
                                 }
                                 try
                                 {
-                                    refreshlevel("Extract files");
+                                    refreshlabel("Extract files");
                                     Application.UseWaitCursor = true;
                                     ZLibNet.UnZipper unZipper = new ZLibNet.UnZipper();
                                     unZipper.Destination = comboBox1.Text;
@@ -905,12 +905,12 @@ namespace NetBackOfficeUpdate
                                     unZipper.ZipFile = comboBox1.Text + "tomcat8.zip";
                                     unZipper.UnZip();
                                     Application.UseWaitCursor = false;
-                                    refreshlevel("Extract files end");
+                                    refreshlabel("Extract files end");
 
                                 }
                                 catch (Exception ex)
                                 {
-                                    refreshlevel("Extract files failed");
+                                    refreshlabel("Extract files failed");
                                     MessageBox.Show("Extract files failed :" + ex.Message);
                                     return false;
                                 }
@@ -946,7 +946,7 @@ namespace NetBackOfficeUpdate
             }
             return true;
         }
-        public void Downasy()
+        public void DownloadTomcat()
         {
             string url = ConfigurationManager.AppSettings["url"];
             string fileName =comboBox1.Text + "tomcat8.zip";
@@ -960,8 +960,8 @@ namespace NetBackOfficeUpdate
             wc.DownloadProgressChanged += Wc__DownloadProgressChanged;
             try
             {
-                refreshlevel("Start installation");
-                refreshlevel("Downloading");
+                refreshlabel("Start installation");
+                refreshlabel("Downloading");
                 wc.DownloadFileTaskAsync(url, fileName);
                
             }
@@ -974,7 +974,7 @@ namespace NetBackOfficeUpdate
 
         private void Wc__DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            refreshlevel("Downloading in Progress");
+            refreshlabel("Downloading in Progress");
             refreshprogress(e.ProgressPercentage);
         }
 
@@ -993,8 +993,8 @@ namespace NetBackOfficeUpdate
             else
             {
                 refreshprogress(100);
-                refreshlevel("Downloading in Finish");
-                if (!downl())
+                refreshlabel("Downloading in Finish");
+                if (!ExtractTomcat())
                 {
                     button4.Enabled = true;
                     return;
@@ -1005,7 +1005,7 @@ namespace NetBackOfficeUpdate
                     Directory.Move(migpath + "\\WEB-INF",migpath + "\\WEB-INF_OLD");
                 }
                 button4.Enabled = true;
-                refreshlevel("End installation");
+                refreshlabel("End installation");
             }
         }
 
@@ -1019,7 +1019,7 @@ namespace NetBackOfficeUpdate
             }
             NetUpdate.AddUpdateAppSettings("Target", InstalationFolder);
             NetUpdate.AddUpdateAppSettings("Source", migpath);
-            refreshlevel("Start updating");
+            refreshlabel("Start updating");
             appservice = InstalationFolder.ToUpper().Replace(@"\WEBAPPS\CAPEXWEB", "") + @"\bin\startup.bat";
             app = "JAVA";
             button5.Enabled = false;
@@ -1039,13 +1039,13 @@ namespace NetBackOfficeUpdate
             }
             openservice();
             progressBar2.Style = ProgressBarStyle.Blocks;
-            refreshlevel("Your NetBackOffice is Up-to-date");
+            refreshlabel("Your NetBackOffice is Up-to-date");
             DialogResult rtn = MessageBox.Show("Your NetBackOffice is Up-to-date\r\n Please Close Application", "Message", MessageBoxButtons.YesNo);
             if (rtn == DialogResult.Yes)
             {
                 this.Close();
             }
-            refreshlevel("End updating");
+            refreshlabel("End updating");
             button5.Enabled = true;
         }
 

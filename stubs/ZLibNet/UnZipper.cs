@@ -1,5 +1,5 @@
 // Stand-in for the ZLibNet library, which no registry serves. It holds only the members that
-// NetUpdate.downl() calls and extracts for real through System.IO.Compression: every entry of the
+// NetUpdate.ExtractTomcat() calls and extracts for real through System.IO.Compression: every entry of the
 // zip (the caller asks for "*.*" with Recurse), with its folder names unless NoDirectoryNames.
 using System.Collections.Generic;
 using System.IO;

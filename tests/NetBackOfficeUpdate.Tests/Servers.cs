@@ -10,7 +10,7 @@ namespace NetBackOfficeUpdate.Tests
 {
     /// <summary>
     /// The local stand-ins for the update and download servers (../shared/RUNNING.md): Debian's
-    /// pyftpdlib on 127.0.0.1:21 with the user that getint() logs in as, and Python's http.server,
+    /// pyftpdlib on 127.0.0.1:21 with the user that init() logs in as, and Python's http.server,
     /// each serving a fresh folder under /tmp that the tests fill.
     /// </summary>
     public sealed class Servers : IDisposable
@@ -66,7 +66,7 @@ namespace NetBackOfficeUpdate.Tests
         }
 
         /// <summary>
-        /// Starts pyftpdlib on address:21 over the FTP folder, with getint()'s user, after running
+        /// Starts pyftpdlib on address:21 over the FTP folder, with init()'s user, after running
         /// the Python statements in setup on its authorizer a.
         /// </summary>
         public Process ServeFtp(string address, string setup)
