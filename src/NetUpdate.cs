@@ -275,7 +275,7 @@ namespace NetBackOfficeUpdate
                 return;
             }
             refreshlabel("Migration folder check End");
-            installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", ""); ;
+            installdir = Path.GetPathRoot(InstalationFolder).Replace("\\", "");
             if (chknewinstall.Checked == true && !Directory.Exists(Path.GetPathRoot(InstalationFolder) + "tomcat\\webapps\\capexweb"))
             {
                 MessageBox.Show("Please install Tomcat 8 before migration");
@@ -462,7 +462,7 @@ namespace NetBackOfficeUpdate
                 }
                 else
                 {
-                    list = ftp.directoryListSimple("/").ToList();
+                    list = ftp.directoryListSimple("/");
                 }
             }
             catch(Exception ex)
@@ -487,7 +487,7 @@ namespace NetBackOfficeUpdate
                     installList.Clear();
                 }
                 FTP ftp = new FTP(this.hostins, this.Userins, this.pwdins);
-                installList = ftp.directoryListSimple("/").ToList();
+                installList = ftp.directoryListSimple("/");
             }
             catch (Exception ex)
             {
