@@ -349,9 +349,9 @@ namespace NetBackOfficeUpdate
             else
             {
                 string[] details = lstitems.Split('|');
-                ListViewItem lil = new ListViewItem(details);
+                ListViewItem item = new ListViewItem(details);
 
-                listBox1.Items.Add(lil);
+                listBox1.Items.Add(item);
                 if (details.Length > 1)
                 {
                     label1.Text = details[1];
@@ -525,12 +525,12 @@ namespace NetBackOfficeUpdate
                                 LogWriter.WriteLog("Skipping " + item.FullName + ": outside installation folder");
                                 continue;
                             }
-                            string s = ftp.getFileSize(item.FullName);
-                            DateTime f = ftp.getFileCreatedDateTime(item.FullName);
+                            string size = ftp.getFileSize(item.FullName);
+                            DateTime modified = ftp.getFileCreatedDateTime(item.FullName);
                             
                             FileInfo fi = new FileInfo(localPath);
-                            long diff = Math.Abs((f.Ticks - fi.LastWriteTime.Ticks) / TimeSpan.TicksPerSecond);
-                            if (diff > 15 && s != "0")
+                            long diff = Math.Abs((modified.Ticks - fi.LastWriteTime.Ticks) / TimeSpan.TicksPerSecond);
+                            if (diff > 15 && size != "0")
                             {
                                 dpaths.Add(item.FullName);
                                 refreshlabel("Downloading " + item.FullName);
@@ -547,9 +547,9 @@ namespace NetBackOfficeUpdate
                                 if (File.Exists(localPath))
                                 {
                                     FileInfo file = new FileInfo(localPath);
-                                    file.LastWriteTime = f;
+                                    file.LastWriteTime = modified;
                                 }
-                                refreshlistbox(item.FullName + "| " + s + " Bytes |" + f.ToString("dd-MM-yyyy HH:mm:ss") + "-" + fi.LastWriteTime.ToString("dd-MM-yyyy HH:mm:ss"));
+                                refreshlistbox(item.FullName + "| " + size + " Bytes |" + modified.ToString("dd-MM-yyyy HH:mm:ss") + "-" + fi.LastWriteTime.ToString("dd-MM-yyyy HH:mm:ss"));
                             }
                         }
                         catch(Exception e)
