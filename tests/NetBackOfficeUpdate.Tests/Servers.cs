@@ -28,9 +28,9 @@ namespace NetBackOfficeUpdate.Tests
 
         public Servers()
         {
-            // Under Mono each server's stderr reader holds a thread-pool thread and FluentFTP's reads
-            // complete on the pool: with its default minimum of one thread a core, a read now and
-            // then timed out.
+            // Under Mono, FluentFTP reads now and then timed out here although the server had answered;
+            // each server's stderr reader holds a pool thread, and a larger pool minimum stopped it
+            // (the likely cause, not proven).
             ThreadPool.SetMinThreads(16, 16);
             FtpRoot = Directory.CreateDirectory(Path.Combine(Root, "ftp")).FullName;
             HttpRoot = Directory.CreateDirectory(Path.Combine(Root, "http")).FullName;
